@@ -40,10 +40,13 @@ public class CandyBlaster : MonoBehaviour {
 			// once.
 			if(Input.GetKey(KeyCode.Q) && buttonHeld != 1){
 				buttonHeld = -1;
-				// Wraps the timer back into the shootTime range.
+				// Wraps the timer back into the shootTime range; the nozzle fires each time it passes
+				// shootTime.
 				while(shootTimers[0] > shootTime)
 					shootTimers[0] = shootTimers[0] - shootTime;
 				shootTimers[0] = shootTimers[0] + Time.deltaTime;
+				if(shootTimers[0] > shootTime)
+					qFired = true;
 			}else{
 				shootTimers[0] = 0;	
 			}
@@ -52,6 +55,8 @@ public class CandyBlaster : MonoBehaviour {
 				while(shootTimers[1] > shootTime)
 					shootTimers[1] = shootTimers[1] - shootTime;
 				shootTimers[1] = shootTimers[1] + Time.deltaTime;
+				if(shootTimers[1] > shootTime)
+					pFired = true;
 			}else{
 				shootTimers[1] = 0;	
 			}
