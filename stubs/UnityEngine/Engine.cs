@@ -106,26 +106,26 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) =>
 			Engine.Boxes().Any(c => (Closest(c, origin) - origin).magnitude > 0 && Hits(c, origin, direction.normalized, distance));
 
-		internal static bool Overlap(Collider a, Collider b) {
-			for (int i = 0; i < 3; i++)
-				if (System.Math.Abs(a.transform.position[i] - b.transform.position[i]) >= (System.Math.Abs(a.transform.localScale[i]) + System.Math.Abs(b.transform.localScale[i])) / 2)
-					return false;
-			return true;
+		internal static bool Overlap(Collider a, Collider b) =>
+			Enumerable.Range(0, 3).All(i => Span(a, i).low < Span(b, i).high && Span(b, i).low < Span(a, i).high);
+
+		// The box's extent along axis i.
+		static (float low, float high) Span(Collider c, int i) {
+			float centre = c.transform.position[i], half = System.Math.Abs(c.transform.localScale[i]) / 2;
+			return (centre - half, centre + half);
 		}
 
 		static Vector3 Closest(Collider c, Vector3 p) {
-			Vector3 centre = c.transform.position, half = c.transform.localScale / 2;
 			float[] q = new float[3];
 			for (int i = 0; i < 3; i++)
-				q[i] = System.Math.Clamp(p[i], centre[i] - System.Math.Abs(half[i]), centre[i] + System.Math.Abs(half[i]));
+				q[i] = System.Math.Clamp(p[i], Span(c, i).low, Span(c, i).high);
 			return new Vector3(q[0], q[1], q[2]);
 		}
 
 		static bool Hits(Collider c, Vector3 origin, Vector3 direction, float distance) {
-			Vector3 centre = c.transform.position, half = c.transform.localScale / 2;
 			float near = 0, far = distance;
 			for (int i = 0; i < 3; i++) {
-				float low = centre[i] - System.Math.Abs(half[i]), high = centre[i] + System.Math.Abs(half[i]);
+				(float low, float high) = Span(c, i);
 				if (direction[i] == 0) {
 					if (origin[i] < low || origin[i] > high)
 						return false;
