@@ -51,7 +51,7 @@ public static class Scenes {
 			blaster.angularAccelSpeed = 2;
 			blaster.shootTime = .1f;
 			blaster.candyForce = 600;
-			blaster.moveForce = 600;
+			blaster.moveForce = 200;
 			blaster.giantMoveForce = 30;
 			blaster.spawnPoints = new[] { -.6f, .6f }.Select(x => {
 				Transform spawn = Prefab("SpawnPoint", 0, 1).transform;
