@@ -51,12 +51,10 @@ public class RoundControl : MonoBehaviour {
 
 		//Buttons
 		float buttonMargin = 10f;
-		// RepeatButton may fire on several GUI events in a frame; each changes the index before
-		// the load takes effect.
-		if(GUI.RepeatButton(new Rect(buttonMargin, buttonMargin, Screen.width*.1f, Screen.height*.06f),"Previous")){
+		if(GUI.Button(new Rect(buttonMargin, buttonMargin, Screen.width*.1f, Screen.height*.06f),"Previous")){
 			LevelControl.cLevelIndex--;
 			Application.LoadLevel("game");	
-		}if(GUI.RepeatButton(new Rect(Screen.width-Screen.width*.1f - buttonMargin, buttonMargin, Screen.width*.1f, Screen.height*.06f),"Next")){
+		}if(GUI.Button(new Rect(Screen.width-Screen.width*.1f - buttonMargin, buttonMargin, Screen.width*.1f, Screen.height*.06f),"Next")){
 			LevelControl.cLevelIndex++;
 			Application.LoadLevel("game");	
 		}

@@ -222,7 +222,11 @@ public class GameTests {
 		Play("pb");
 		Tap(next);
 		Assert.Equal(1, LevelControl.cLevelIndex);
-		Tap(previous);
+		Engine.touches = new[] { new Touch { position = previous, phase = TouchPhase.Began } };
+		Run(1);
+		Engine.touches[0].phase = TouchPhase.Stationary;
+		Run(3);
+		Engine.touches = new Touch[0];
 		Assert.Equal(0, LevelControl.cLevelIndex);
 		Run(1, KeyCode.Period);
 		Run(1);
