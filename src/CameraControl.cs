@@ -16,7 +16,7 @@ public class CameraControl : MonoBehaviour {
 	public virtual void Update () {
 		// Does nothing until a level has spawned a player.
 		if(followTarget != null){
-			Vector3 targetPosition = (Vector3)followTarget.position;
+			Vector3 targetPosition = followTarget.position;
 			// Depth comes only from zoomDistance; the camera follows x and y.
 			targetPosition.z = -zoomDistance;
 			transform.position = Vector3.Lerp(transform.position,targetPosition,moveSmooth*Time.deltaTime);

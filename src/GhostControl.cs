@@ -40,8 +40,8 @@ public class GhostControl : MonoBehaviour{
 	
 	public virtual void FixedUpdate (){
 		if(CandyBlaster.instance!=null){
-			Vector2 targPos = (Vector2)CandyBlaster.instance.transform.position;
-			Vector2 thisPos = (Vector2)transform.position;
+			Vector2 targPos = CandyBlaster.instance.transform.position;
+			Vector2 thisPos = transform.position;
 			Vector2 targetVector = targPos-thisPos;
 			// Acceleration toward the player is scaled by startupTimer, so a fresh ghost starts
 			// almost still.
