@@ -27,14 +27,12 @@ public class Level{
 		Vector3 spawnPosition;
 
 		MovingObstacleControl mObControl;
-		GhostControl ghostControl;
 		BucketControl currentBucket;
 
 		// A fresh list per map drops buckets from the previous scene.
 		BucketControl.allBuckets = new List<BucketControl>();
 		CameraControl.zoomDistance = cameraDistance;
 
-		i = 0;
 		rows = mapString.Split(new char[]{'|'});
 		// Rows are separated by '|' and all must be at least as long as the first row, or
 		// Substring throws.
@@ -76,10 +74,10 @@ public class Level{
 					else
 						mObControl.vertical = true;
 				}else if(currentChar == "g"){
-					ghostControl = (GhostControl)((GameObject)Object.Instantiate(LevelControl.instance.ghostPrefab,spawnPosition,Quaternion.identity)).GetComponent(typeof(GhostControl));
+					Object.Instantiate(LevelControl.instance.ghostPrefab,spawnPosition,Quaternion.identity);
 				}
 			}//j
 		}//i
-	}//function createMap
+	}//function CreateMap
 
 }//class Level
