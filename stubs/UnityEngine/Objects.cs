@@ -110,17 +110,17 @@ namespace UnityEngine {
 		public Vector3 localScale = Vector3.one;
 		public Quaternion rotation = Quaternion.identity;
 		internal List<Transform> children = new List<Transform>();
-		Transform up;
+		Transform parentTransform;
 
 		public Transform parent {
-			get => up;
-			set { up = value; value.children.Add(this); }
+			get => parentTransform;
+			set { parentTransform = value; value.children.Add(this); }
 		}
 
 		// A child follows its parent's position and rotation.
 		public Vector3 position {
-			get => up == null ? localPosition : up.position + up.rotation * localPosition;
-			set => localPosition = up == null ? value : Quaternion.Inverse(up.rotation) * (value - up.position);
+			get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition;
+			set => localPosition = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position);
 		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
